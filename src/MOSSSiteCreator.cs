@@ -1,0 +1,167 @@
+using System;
+using Microsoft.SharePoint;
+using Microsoft.SharePoint.Administration;
+using Microsoft.SharePoint.Utilities;
+namespace Daldetor.CRMMOSSIntegration.Utils
+{
+    /// <summary>
+    /// Creates a site collection per sales account or opportunity and records the final name in
+    /// newSiteName for the logo step.
+    /// </summary>
+    public class MOSSSiteCreator
+    {
+        /// <summary>
+        /// Shared static state: concurrent callers can overwrite each other's value between
+        /// creation and the logo lookup.
+        /// </summary>
+        public static string newSiteName;
+
+        public static String CreateOrganizationSite(string entityName, string siteName)
+        {
+            return PrivateCreateOrganizationSite(entityName,siteName);
+        }
+
+
+        /// <summary>
+        /// Returns an empty string when anything in the try block fails; the error is logged, not
+        /// rethrown. Configuration reads before the try block can still throw to the caller.
+        /// </summary>
+        private static String PrivateCreateOrganizationSite(string entityName, string siteName)
+        {
+            bool presenceOfSiteName = false;
+            //This variable holds the new site Url which is created.
+            string returnUrl = string.Empty;
+
+            //Get all configuration parameters.
+            int virtualServerIndex = int.Parse(ConfigurationReader.GetVirtualServerIndex());
+            string rootFolderForOrganizationSites = ConfigurationReader.GetRootFolderSiteName();
+            string systemAdminSite = ConfigurationReader.GetSystemAdminSite();
+            string systemAdminEmailId = ConfigurationReader.GetSystemAdminEmailId();
+            string systemAdminName = ConfigurationReader.GetSystemAdminName();
+
+            string accountTemplateName = ConfigurationReader.GetAccountSiteTemplateName(entityName);
+
+            try
+            {
+                //Creating an object of Sharepoint global admin object.
+                SPGlobalAdmin MOSSVirtualServer = new SPGlobalAdmin();
+                //Get the collection of sites from the virtual server object.
+                SPSiteCollection siteCollection = MOSSVirtualServer.VirtualServers[virtualServerIndex].Sites;
+
+
+                //Log before site collection
+                Logger logger = Logger.Instance;
+
+                logger.LogComment(rootFolderForOrganizationSites + " , " +
+                    systemAdminSite + "," + systemAdminEmailId + "," +  virtualServerIndex);
+
+
+                Logger.Instance.LogComment(siteCollection.Count.ToString());
+                //Log After site collection
+
+
+                //Before site creation.
+                //check for the presence of siteName in all sites in the sharepoint
+                //we need to make the site as unique hence appending a random number to the site name
+                string siteUrl = rootFolderForOrganizationSites + siteName;
+
+                //enumerate through all sites.
+                for (int loop = 0; loop < siteCollection.Count; loop++)
+                {
+                    SPSite siteIndex = siteCollection[loop];
+
+                    string siteIndexUrl = siteIndex.Url;
+                    Logger.Instance.LogComment(siteIndexUrl);
+
+                    // Compares only the last path segment of each existing URL with siteName,
+                    // case-sensitively, so a match under any parent path counts as taken.
+                    if (siteIndexUrl.Substring(siteIndexUrl.LastIndexOf("/") + 1).Equals(siteName))
+                    {
+                        presenceOfSiteName = true;
+                        break;
+                    }
+                }
+
+                if (presenceOfSiteName)
+                {
+                    // The fixed seed makes the sequence repeatable; the only variation comes from
+                    // the upper bound taken from the current millisecond.
+                    System.Random randomNumber = new System.Random(5);
+                    // Upper bound is 0 to 6993; at millisecond 0 Next(0) returns 0, so the suffix
+                    // can be 0, and a suffixed name is not rechecked for uniqueness.
+                    int random = randomNumber.Next(DateTime.Now.Millisecond * 7);
+                    // For siteName "acme" and random 412 the URL is the root folder followed by
+                    // "acme412".
+                    string newsiteUrl = rootFolderForOrganizationSites + siteName + random;
+                    Logger.Instance.LogComment("Just Before site Creation");
+                    //Site colletion creation.
+                    SPSite newSite = siteCollection.Add(newsiteUrl,
+                    ConfigurationReader.GetSharepointSiteTitle(entityName),
+                    ConfigurationReader.GetSharepointSiteDesc(entityName),
+                    1033, accountTemplateName, systemAdminSite,
+                    systemAdminName, systemAdminEmailId);
+
+                    Logger.Instance.LogComment("Just After site Creation");
+                    //End the site collection creation.
+
+                    returnUrl = newSite.Url;
+                    newSiteName = siteName + random;
+                }
+                else
+                {
+                    string accountUrl = rootFolderForOrganizationSites + siteName;
+                    Logger.Instance.LogComment(accountUrl);
+                    Logger.Instance.LogComment("Just Before site Creation");
+                    //Site colletion creation.
+                    SPSite newSite = siteCollection.Add(accountUrl,
+                    ConfigurationReader.GetSharepointSiteTitle(entityName),
+                    ConfigurationReader.GetSharepointSiteDesc(entityName),
+                    1033, accountTemplateName, systemAdminSite,
+                    systemAdminName, systemAdminEmailId);
+
+                    Logger.Instance.LogComment("Just After site Creation");
+                    //End the site collection creation.
+
+                    returnUrl = newSite.Url;
+                    newSiteName = siteName;
+
+                }
+
+                // Runs after both branches so the logo lookup uses the name actually created,
+                // suffix included.
+                ApplyLogoToSharepointSite(newSiteName, entityName);
+            }
+            catch (Exception ex)
+            {
+
+                Logger.Instance.LogError(ex);
+                Logger.Instance.LogComment(ex.StackTrace.ToString());
+            }
+            return returnUrl;
+        }
+
+        /// <summary>
+        /// Looks the site up under "sites/" on the configured server URL, so the root folder
+        /// setting must resolve to that same path for the lookup to succeed.
+        /// </summary>
+        private static void ApplyLogoToSharepointSite(string siteName, string entityName)
+        {
+            SPGlobalAdmin MOSSVirtualServer = new SPGlobalAdmin();
+            string sharepointSiteUrl = ConfigurationReader.GetSharepointSiteUrl();
+
+            SPVirtualServer virtualServerObject = MOSSVirtualServer.OpenVirtualServer(new Uri(sharepointSiteUrl));
+            // The null check below comes after this dereference and after logging the Url, so a
+            // missing site throws before it is reached.
+            SPWeb sharepointSiteWeb = virtualServerObject.Sites["sites/" + siteName].RootWeb;
+            Logger.Instance.LogComment(sharepointSiteWeb.Url);
+
+            if (sharepointSiteWeb != null)
+            {
+                // Needed so Update is accepted outside a form post with a page validation token.
+                sharepointSiteWeb.AllowUnsafeUpdates = true;
+                sharepointSiteWeb.SiteLogoUrl = ConfigurationReader.GetSharepointSiteLogoUrl(entityName);
+                sharepointSiteWeb.Update();
+            }
+        }
+    }
+}
