@@ -29,8 +29,9 @@ namespace Daldetor.CRMMOSSIntegration.Utils
         private static XmlNode _logFileNode;
 
         /// <summary>
-        /// Shared by both template branches; concurrent callers can see each other's value.
+        /// Shared by both template branches, one per thread so concurrent callers keep their own value.
         /// </summary>
+        [ThreadStatic]
         private static String  _templateName;
 
         private static XmlNode _sharepointSitePathNode;

@@ -11,9 +11,9 @@ namespace Daldetor.CRMMOSSIntegration.Utils
     public class MOSSSiteCreator
     {
         /// <summary>
-        /// Shared static state: concurrent callers can overwrite each other's value between
-        /// creation and the logo lookup.
+        /// One per thread, so concurrent callers each see the name that their own call made.
         /// </summary>
+        [ThreadStatic]
         public static string newSiteName;
 
         public static String CreateOrganizationSite(string entityName, string siteName)
@@ -71,6 +71,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                     SPSite siteIndex = siteCollection[loop];
 
                     string siteIndexUrl = siteIndex.Url;
+                    siteIndex.Dispose();
                     Logger.Instance.LogComment(siteIndexUrl);
 
                     // Compares only the last path segment of each existing URL with siteName,
@@ -105,6 +106,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                     //End the site collection creation.
 
                     returnUrl = newSite.Url;
+                    newSite.Dispose();
                     newSiteName = siteName + random;
                 }
                 else
@@ -123,6 +125,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                     //End the site collection creation.
 
                     returnUrl = newSite.Url;
+                    newSite.Dispose();
                     newSiteName = siteName;
 
                 }
@@ -152,7 +155,8 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             SPVirtualServer virtualServerObject = MOSSVirtualServer.OpenVirtualServer(new Uri(sharepointSiteUrl));
             // The null check below comes after this dereference and after logging the Url, so a
             // missing site throws before it is reached.
-            SPWeb sharepointSiteWeb = virtualServerObject.Sites["sites/" + siteName].RootWeb;
+            SPSite sharepointSite = virtualServerObject.Sites["sites/" + siteName];
+            SPWeb sharepointSiteWeb = sharepointSite.RootWeb;
             Logger.Instance.LogComment(sharepointSiteWeb.Url);
 
             if (sharepointSiteWeb != null)
@@ -162,6 +166,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                 sharepointSiteWeb.SiteLogoUrl = ConfigurationReader.GetSharepointSiteLogoUrl(entityName);
                 sharepointSiteWeb.Update();
             }
+            sharepointSite.Dispose();
         }
     }
 }

@@ -93,7 +93,7 @@ namespace Microsoft.SharePoint
         }
     }
 
-    public class SPSite
+    public class SPSite : IDisposable
     {
         private readonly string _url;
         internal string SavedLogoUrl;
@@ -114,6 +114,13 @@ namespace Microsoft.SharePoint
         public SPWeb RootWeb
         {
             get { return new SPWeb(this); }
+        }
+
+        /// <summary>
+        /// The farm lives in memory, so there is nothing to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 
