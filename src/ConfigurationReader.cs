@@ -120,22 +120,16 @@ namespace Daldetor.CRMMOSSIntegration.Utils
 
         public static string GetCrmserviceURL()
         {
-            string value = string.Empty;
-            
-           
-            value = PrivateGetCrmServerURL() + "/2006/Crmservice.asmx";
-            return value;
+            return PrivateGetCrmServerURL() + "/2006/Crmservice.asmx";
         }
         public static string GetWebSitePath()
         {
 
-            string value = string.Empty;
-            value = PrivateGetWebSitePath();
+            string value = PrivateGetWebSitePath();
             // Drops the last backslash segment of WebSitePath; for "C:\Program Files\CRM\CRMWeb"
             // it gives "C:\Program Files\CRM\Server\bin\assembly\CRM_MOSS_Integration.config". A
             // path without a backslash makes LastIndexOf return -1 and Substring throw.
-            value = value.Substring(0, value.LastIndexOf("\\")) + "\\Server\\bin\\assembly\\CRM_MOSS_Integration.config";
-            return value;
+            return value.Substring(0, value.LastIndexOf("\\")) + "\\Server\\bin\\assembly\\CRM_MOSS_Integration.config";
            
         }
 

@@ -50,9 +50,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
 
 
                 //Log before site collection
-                Logger logger = Logger.Instance;
-
-                logger.LogComment(rootFolderForOrganizationSites + " , " +
+                Logger.Instance.LogComment(rootFolderForOrganizationSites + " , " +
                     systemAdminSite + "," + systemAdminEmailId + "," +  virtualServerIndex);
 
 
@@ -63,7 +61,6 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                 //Before site creation.
                 //check for the presence of siteName in all sites in the sharepoint
                 //we need to make the site as unique hence appending a random number to the site name
-                string siteUrl = rootFolderForOrganizationSites + siteName;
 
                 //enumerate through all sites.
                 for (int loop = 0; loop < siteCollection.Count; loop++)
