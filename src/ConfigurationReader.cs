@@ -194,7 +194,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             // If loading failed, the node from an earlier successful call is returned; if there
             // never was one, this throws NullReferenceException. The same pattern holds for every
@@ -214,7 +214,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _accountSharepointAttributeNode.InnerText;
         }
@@ -231,7 +231,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _opportunityAttributeNode.InnerText;
         }
@@ -248,7 +248,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
                 
             }
             return _opportunitySharepointAttributeNode.InnerText;
@@ -266,7 +266,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
 
             // Read from the value attribute, unlike the Settings readers above that use element
@@ -286,7 +286,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _rootSiteNode.Attributes["value"].Value;
         }
@@ -303,7 +303,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _systemAdminNode.Attributes["value"].Value;        
         }
@@ -320,7 +320,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _systemAdminNameNode.Attributes["value"].Value;
         }
@@ -338,7 +338,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _adminEmailIdNode.Attributes["value"].Value;
         }
@@ -356,7 +356,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _accountTemplateNode.Attributes["value"].Value;
         }
@@ -373,7 +373,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _opportunityTemplateNode.Attributes["value"].Value;
         }
@@ -389,7 +389,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _siteUrlNode.Attributes["value"].Value;
         }
@@ -446,7 +446,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _systemAdminPwdNode.Attributes["value"].Value;
         }
@@ -463,7 +463,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _systemDomainNode.Attributes["value"].Value;
         }
@@ -480,7 +480,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _stsadmExePath.Attributes["value"].Value;
         }
@@ -497,7 +497,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSitePathNode.Attributes["value"].Value;
         }
@@ -521,7 +521,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSiteTitle.InnerText;
         }
@@ -549,7 +549,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSiteTitle.Attributes["value"].Value;
         }
@@ -574,7 +574,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSiteDesc.InnerText;
         }
@@ -599,7 +599,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSiteDesc.Attributes["value"].Value;
         }
@@ -617,7 +617,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSiteWelcomeMsg.InnerText;
         }
@@ -637,7 +637,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             // Returns the element text, while the logo getter used for sites returns the value
             // attribute of the same kind of node.
@@ -660,7 +660,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return _sharepointSiteLogoUrl.Attributes["value"].Value;
         }
@@ -681,7 +681,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             // Same node as PrivateGetSharepointSiteLogoUrl, but returns element text instead of
             // the value attribute.

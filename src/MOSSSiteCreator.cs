@@ -135,7 +135,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             {
 
                 Logger.Instance.LogError(ex);
-                Logger.Instance.LogComment(ex.StackTrace.ToString());
+                Logger.Instance.LogComment(ex.StackTrace);
             }
             return returnUrl;
         }
