@@ -18,7 +18,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
         private static XmlNode _rootSiteNode;
         private static XmlNode _systemAdminNameNode;
         private static XmlNode _systemAdminPwdNode;
-        private static XmlNode _stsadmExePath;
+        private static XmlNode _stsadmExeNode;
         private static XmlNode _systemDomainNode;
         private static XmlNode _accountTemplateNode;
         private static XmlNode _opportunityTemplateNode;
@@ -34,7 +34,7 @@ namespace Daldetor.CRMMOSSIntegration.Utils
         [ThreadStatic]
         private static String  _templateName;
 
-        private static XmlNode _sharepointSitePathNode;
+        private static XmlNode _sharepointUrlNode;
         private static XmlNode _sharepointSiteTitle;
         private static XmlNode _sharepointSiteDesc;
         private static XmlNode _sharepointSiteWelcomeMsg;
@@ -475,14 +475,14 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                 _xmlDoc = new XmlDocument();
                 _xmlDoc.XmlResolver = null;
                 _xmlDoc.Load(GetWebSitePath());
-                _stsadmExePath = _xmlDoc.SelectSingleNode("//configuration/SharepointSettings/STSadmExe");
+                _stsadmExeNode = _xmlDoc.SelectSingleNode("//configuration/SharepointSettings/STSadmExe");
             }
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
                 Logger.Instance.LogComment(ex.StackTrace);
             }
-            return _stsadmExePath.Attributes["value"].Value;
+            return _stsadmExeNode.Attributes["value"].Value;
         }
 
         private static string PrivateGetSharepointSiteUrl()
@@ -492,14 +492,14 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                 _xmlDoc = new XmlDocument();
                 _xmlDoc.XmlResolver = null;
                 _xmlDoc.Load(GetWebSitePath());
-                _sharepointSitePathNode = _xmlDoc.SelectSingleNode("//configuration/SharepointSettings/sharepointUrl");
+                _sharepointUrlNode = _xmlDoc.SelectSingleNode("//configuration/SharepointSettings/sharepointUrl");
             }
             catch (Exception ex)
             {
                 Logger.Instance.LogError(ex);
                 Logger.Instance.LogComment(ex.StackTrace);
             }
-            return _sharepointSitePathNode.Attributes["value"].Value;
+            return _sharepointUrlNode.Attributes["value"].Value;
         }
 
         private static string PrivateGetSharepointSiteTitle(string entityName)
