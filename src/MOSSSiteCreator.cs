@@ -39,14 +39,14 @@ namespace Daldetor.CRMMOSSIntegration.Utils
             string systemAdminEmailId = ConfigurationReader.GetSystemAdminEmailId();
             string systemAdminName = ConfigurationReader.GetSystemAdminName();
 
-            string accountTemplateName = ConfigurationReader.GetAccountSiteTemplateName(entityName);
+            string templateName = ConfigurationReader.GetAccountSiteTemplateName(entityName);
 
             try
             {
                 //Creating an object of Sharepoint global admin object.
-                SPGlobalAdmin MOSSVirtualServer = new SPGlobalAdmin();
+                SPGlobalAdmin globalAdmin = new SPGlobalAdmin();
                 //Get the collection of sites from the virtual server object.
-                SPSiteCollection siteCollection = MOSSVirtualServer.VirtualServers[virtualServerIndex].Sites;
+                SPSiteCollection siteCollection = globalAdmin.VirtualServers[virtualServerIndex].Sites;
 
 
                 //Log before site collection
@@ -65,15 +65,15 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                 //enumerate through all sites.
                 for (int loop = 0; loop < siteCollection.Count; loop++)
                 {
-                    SPSite siteIndex = siteCollection[loop];
+                    SPSite existingSite = siteCollection[loop];
 
-                    string siteIndexUrl = siteIndex.Url;
-                    siteIndex.Dispose();
-                    Logger.Instance.LogComment(siteIndexUrl);
+                    string existingSiteUrl = existingSite.Url;
+                    existingSite.Dispose();
+                    Logger.Instance.LogComment(existingSiteUrl);
 
                     // Compares only the last path segment of each existing URL with siteName,
                     // case-sensitively, so a match under any parent path counts as taken.
-                    if (siteIndexUrl.Substring(siteIndexUrl.LastIndexOf("/") + 1).Equals(siteName))
+                    if (existingSiteUrl.Substring(existingSiteUrl.LastIndexOf("/") + 1).Equals(siteName))
                     {
                         presenceOfSiteName = true;
                         break;
@@ -84,19 +84,19 @@ namespace Daldetor.CRMMOSSIntegration.Utils
                 {
                     // The fixed seed makes the sequence repeatable; the only variation comes from
                     // the upper bound taken from the current millisecond.
-                    System.Random randomNumber = new System.Random(5);
+                    System.Random random = new System.Random(5);
                     // Upper bound is 0 to 6993; at millisecond 0 Next(0) returns 0, so the suffix
                     // can be 0, and a suffixed name is not rechecked for uniqueness.
-                    int random = randomNumber.Next(DateTime.Now.Millisecond * 7);
-                    // For siteName "acme" and random 412 the URL is the root folder followed by
+                    int suffix = random.Next(DateTime.Now.Millisecond * 7);
+                    // For siteName "acme" and suffix 412 the URL is the root folder followed by
                     // "acme412".
-                    string newsiteUrl = rootFolderForOrganizationSites + siteName + random;
+                    string newSiteUrl = rootFolderForOrganizationSites + siteName + suffix;
                     Logger.Instance.LogComment("Just Before site Creation");
                     //Site colletion creation.
-                    SPSite newSite = siteCollection.Add(newsiteUrl,
+                    SPSite newSite = siteCollection.Add(newSiteUrl,
                     ConfigurationReader.GetSharepointSiteTitle(entityName),
                     ConfigurationReader.GetSharepointSiteDesc(entityName),
-                    1033, accountTemplateName, systemAdminSite,
+                    1033, templateName, systemAdminSite,
                     systemAdminName, systemAdminEmailId);
 
                     Logger.Instance.LogComment("Just After site Creation");
@@ -104,18 +104,18 @@ namespace Daldetor.CRMMOSSIntegration.Utils
 
                     returnUrl = newSite.Url;
                     newSite.Dispose();
-                    newSiteName = siteName + random;
+                    newSiteName = siteName + suffix;
                 }
                 else
                 {
-                    string accountUrl = rootFolderForOrganizationSites + siteName;
-                    Logger.Instance.LogComment(accountUrl);
+                    string siteUrl = rootFolderForOrganizationSites + siteName;
+                    Logger.Instance.LogComment(siteUrl);
                     Logger.Instance.LogComment("Just Before site Creation");
                     //Site colletion creation.
-                    SPSite newSite = siteCollection.Add(accountUrl,
+                    SPSite newSite = siteCollection.Add(siteUrl,
                     ConfigurationReader.GetSharepointSiteTitle(entityName),
                     ConfigurationReader.GetSharepointSiteDesc(entityName),
-                    1033, accountTemplateName, systemAdminSite,
+                    1033, templateName, systemAdminSite,
                     systemAdminName, systemAdminEmailId);
 
                     Logger.Instance.LogComment("Just After site Creation");
@@ -146,13 +146,13 @@ namespace Daldetor.CRMMOSSIntegration.Utils
         /// </summary>
         private static void ApplyLogoToSharepointSite(string siteName, string entityName)
         {
-            SPGlobalAdmin MOSSVirtualServer = new SPGlobalAdmin();
+            SPGlobalAdmin globalAdmin = new SPGlobalAdmin();
             string sharepointSiteUrl = ConfigurationReader.GetSharepointSiteUrl();
 
-            SPVirtualServer virtualServerObject = MOSSVirtualServer.OpenVirtualServer(new Uri(sharepointSiteUrl));
+            SPVirtualServer virtualServer = globalAdmin.OpenVirtualServer(new Uri(sharepointSiteUrl));
             // The null check below comes after this dereference and after logging the Url, so a
             // missing site throws before it is reached.
-            SPSite sharepointSite = virtualServerObject.Sites["sites/" + siteName];
+            SPSite sharepointSite = virtualServer.Sites["sites/" + siteName];
             SPWeb sharepointSiteWeb = sharepointSite.RootWeb;
             Logger.Instance.LogComment(sharepointSiteWeb.Url);
 
